@@ -3,12 +3,11 @@ using System.Web;
 using System.ComponentModel.DataAnnotations;
 
 
-using Data.DAL;
 using JQueryLinq;
-using Stema.Core;
-using Stema.AspMvc;
+using StemaCore;
+using StemaAspMvc;
 using System.Net.Mail;
-using Stema.Commons;
+using Commons;
 
 namespace Application1
 {

@@ -58,6 +58,8 @@ namespace Application30.Controllers
             var ret = "";
             if (ModelState.IsValid)
             {
+                Repository.GetRepository<Notes>().DeleteOnSubmit(NotesMap.GetNotes(entity));
+                Repository.Save();
                 ret = "Delete ok: " + entity.id;
             }
 

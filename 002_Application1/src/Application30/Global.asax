@@ -1,0 +1,1 @@
+<%@ Application Inherits="Application30.MvcApplication" Language="C#" %>
