@@ -13,8 +13,8 @@ namespace Commons
         {
             // Removing items one by one raises Remove events carrying OldItems, so back-links get
             // cleared; a Reset from a plain Clear carries none.
-            var repayAll = new System.Collections.Generic.List<T>(this);
-            repayAll.ForEach(t => base.Remove(t));
+            var snapshot = new System.Collections.Generic.List<T>(this);
+            snapshot.ForEach(t => base.Remove(t));
         }
         protected override void InsertItem(int index, T item)
         {

@@ -22,16 +22,16 @@ namespace Application1
 
     public static class NotesMap
     {
-        public static Notes GetNotes(NotesViewModel entity1)
+        public static Notes GetNotes(NotesViewModel viewModel)
         {
-            var entity2 = new Notes();
-            entity2.Type = entity1.Type;
-            entity2.Person = entity1.Person;
-            entity2.Title = entity1.Title;
-            entity2.Description = entity1.Description;
-            entity2.id = entity1.id;
+            var notes = new Notes();
+            notes.Type = viewModel.Type;
+            notes.Person = viewModel.Person;
+            notes.Title = viewModel.Title;
+            notes.Description = viewModel.Description;
+            notes.id = viewModel.id;
 
-            return entity2;
+            return notes;
         }
     }
 }
