@@ -27,8 +27,7 @@ namespace Application30.Controllers
             var ret = "";
             if (ModelState.IsValid)
             {
-                var table = Repository.GetRepository<Notes>();
-                table.InsertOnSubmit(NotesMap.GetNotes(entity));
+                Repository.GetRepository<Notes>().InsertOnSubmit(NotesMap.GetNotes(entity));
                 Repository.Save();
             }
 
@@ -42,8 +41,7 @@ namespace Application30.Controllers
             var ret = "";
             if (ModelState.IsValid)
             {
-                var table = Repository.GetRepository<Notes>();
-                table.UpdateOnSubmit(NotesMap.GetNotes(entity));
+                Repository.GetRepository<Notes>().UpdateOnSubmit(NotesMap.GetNotes(entity));
 
                 Repository.Save();
             }
@@ -75,8 +73,7 @@ namespace Application30.Controllers
             rest.AddWhereMappingStr("Person", "=", "param02");
             rest.AddWhereMappingStr("Title", "=", "param03");
 
-            var search = Repository.GetRepository<Notes>().Query();
-            var ret = this.TryApplyView(rest, (object)search.JQuery(rest));
+            var ret = this.TryApplyView(rest, Repository.GetRepository<Notes>().Query().JQuery(rest));
 
             return Json(ret, JsonRequestBehavior.AllowGet);
         }
